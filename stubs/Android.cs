@@ -5,15 +5,16 @@ using System.Collections.Generic;
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
+using Android.OS;
 using Android.Views;
 
 namespace Java.Lang
 {
-    public class Object { }
+    public class Object;
 
     public class Exception(string message) : System.Exception(message);
 
-    public class String(string value) : Object
+    public class String(string value)
     {
         public string Replace(string oldValue, string newValue) => value.Replace(oldValue, newValue);
         public override string ToString() => value;
@@ -28,11 +29,32 @@ namespace Java.Interop
 namespace Android.Webkit
 {
     public class JavascriptInterfaceAttribute : Attribute;
+
+    public class WebSettings
+    {
+        public bool JavaScriptEnabled;
+    }
+
+    // Keeps what the app hands it; nothing is rendered.
+    public class WebView : View
+    {
+        public readonly WebSettings Settings = new();
+        public readonly Dictionary<string, Java.Lang.Object> Interfaces = new();
+        public string Url;
+        public WebView(Context context) { }
+        public void AddJavascriptInterface(Java.Lang.Object obj, string name) => Interfaces[name] = obj;
+        public void LoadUrl(string url) => Url = url;
+    }
+}
+
+namespace Android.OS
+{
+    public class Bundle;
 }
 
 namespace Android.Net
 {
-    public class Uri(string text) : Java.Lang.Object
+    public class Uri(string text)
     {
         public static Uri Parse(string text) => new(text);
         public override string ToString() => text;
@@ -49,6 +71,8 @@ namespace Android.Views
         public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
         public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;
     }
+
+    public class View;
 }
 
 namespace Android.Bluetooth
@@ -181,7 +205,12 @@ namespace Android.App
     public class Activity : Context
     {
         public readonly Window Window = new();
+        public View ContentView;
         public void RunOnUiThread(Action action) => action();
+        public void SetContentView(View view) => ContentView = view;
+        protected virtual void OnCreate(Bundle savedInstanceState) { }
+        // The device creates the activity through this, as Android does.
+        public void Create() => OnCreate(null);
     }
 
     public enum PendingIntentFlags { CancelCurrent = 0x10000000 }
