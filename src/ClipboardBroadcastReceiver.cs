@@ -3,10 +3,7 @@ using Android.Support.V4.App;
 
 namespace KeepPass.Android.Interfaces
 {
-    /// <summary>
-    /// Receives the "Copy password" action of the notification that popPasswordToast shows:
-    /// copies the password and takes that notification away.
-    /// </summary>
+    // Receives the "Copy password" action of popPasswordToast's notification.
     [BroadcastReceiver]
     public class ClipboardBroadcastReceiver : BroadcastReceiver
     {

@@ -15,8 +15,7 @@ namespace KeepPass.Android
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            var notificationManager = (NotificationManager)GetSystemService(NotificationService);
-            notificationManager.CreateNotificationChannel(
+            ((NotificationManager)GetSystemService(NotificationService)).CreateNotificationChannel(
                 new NotificationChannel("prompt_password", "Password prompts", NotificationImportance.High));
 
             var webView = new WebView(this);

@@ -1,5 +1,4 @@
-// A plain in-memory stand-in for the Android platform (Mono.Android and the support library),
-// which can't be had here: only the members the app calls. Not the real Android.
+// A plain in-memory stand-in for the Android platform, which can't be had here: not the real one.
 using System;
 using System.Collections.Generic;
 using Android.App;
@@ -35,7 +34,6 @@ namespace Android.Webkit
         public bool JavaScriptEnabled;
     }
 
-    // Keeps what the app hands it; nothing is rendered.
     public class WebView : View
     {
         public readonly WebSettings Settings = new();
@@ -79,7 +77,6 @@ namespace Android.Bluetooth
 {
     public class BluetoothAdapter
     {
-        // Null while the device has no adapter.
         public static BluetoothAdapter DefaultAdapter;
         public string Name;
     }
@@ -92,18 +89,18 @@ namespace Android.Provider
         public static class Secure
         {
             public const string AndroidId = "android_id";
-            public static string GetString(ContentResolver resolver, string name) => resolver.Secure.GetValueOrDefault(name);
+            public static string GetString(ContentResolver resolver, string name) => resolver.GetValueOrDefault(name);
         }
     }
 }
 
 namespace Android.Content.PM
 {
-    public enum PackageInfoFlags { MetaData = 128 }
+    public enum PackageInfoFlags { MetaData }
 
     public class ApplicationInfo
     {
-        public string PackageName, Label;
+        public string PackageName, Label, VersionName;
     }
 
     public class PackageInfo
@@ -114,24 +111,20 @@ namespace Android.Content.PM
     public class PackageManager
     {
         public readonly List<ApplicationInfo> Apps = new();
-        public readonly Dictionary<string, string> Versions = new();
 
-        public void Install(string packageName, string label = null, string versionName = null)
-        {
-            Apps.Add(new ApplicationInfo { PackageName = packageName, Label = label });
-            Versions[packageName] = versionName;
-        }
+        public void Install(string packageName, string label = null, string versionName = null) =>
+            Apps.Add(new ApplicationInfo { PackageName = packageName, Label = label, VersionName = versionName });
 
         public IList<ApplicationInfo> GetInstalledApplications(PackageInfoFlags flags) => Apps;
 
         public string GetApplicationLabel(ApplicationInfo info) => info.Label ?? info.PackageName;
 
         public Intent GetLaunchIntentForPackage(string packageName) =>
-            Versions.ContainsKey(packageName) ? new Intent("android.intent.action.MAIN") { Package = packageName } : null;
+            Apps.Exists(a => a.PackageName == packageName) ? new Intent("android.intent.action.MAIN") { Package = packageName } : null;
 
         public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags) =>
-            Versions.TryGetValue(packageName, out var version) ? new PackageInfo { VersionName = version }
-                : throw new Java.Lang.Exception("NameNotFoundException: " + packageName);
+            Apps.Find(a => a.PackageName == packageName) is { } app ? new PackageInfo { VersionName = app.VersionName }
+                : throw new Java.Lang.Exception(packageName);
     }
 }
 
@@ -144,12 +137,8 @@ namespace Android.Content
         public abstract void OnReceive(Context context, Intent intent);
     }
 
-    public class ContentResolver
-    {
-        public readonly Dictionary<string, string> Secure = new();
-    }
+    public class ContentResolver : Dictionary<string, string>;
 
-    // Holds all of one device's state.
     public class Context : Java.Lang.Object
     {
         public const string ClipboardService = "clipboard", NotificationService = "notification";
@@ -213,7 +202,7 @@ namespace Android.App
         public void Create() => OnCreate(null);
     }
 
-    public enum PendingIntentFlags { CancelCurrent = 0x10000000 }
+    public enum PendingIntentFlags { CancelCurrent }
 
     public class PendingIntent(Context context, Intent intent)
     {
@@ -223,7 +212,7 @@ namespace Android.App
         public void Send() => ((BroadcastReceiver)Activator.CreateInstance(intent.Receiver)).OnReceive(context, intent);
     }
 
-    public enum NotificationImportance { High = 4 }
+    public enum NotificationImportance { High }
 
     public class NotificationChannel
     {
@@ -243,6 +232,16 @@ namespace Android.App
         public readonly HashSet<string> Channels = new();
         public readonly List<Notification> Shown = new();
         public void CreateNotificationChannel(NotificationChannel channel) => Channels.Add(channel.Id);
+
+        // Android 8 and later show a notification only on a channel that was created.
+        public void Notify(int id, Notification notification)
+        {
+            if (!Channels.Contains(notification.ChannelId)) return;
+            notification.Id = id;
+            Shown.Add(notification);
+        }
+
+        public void Cancel(int id) => Shown.RemoveAll(n => n.Id == id);
     }
 }
 
@@ -266,19 +265,8 @@ namespace Android.Support.V4.App
         }
     }
 
-    public class NotificationManagerCompat(NotificationManager manager)
+    public static class NotificationManagerCompat
     {
-        public static NotificationManagerCompat From(Context context) => new(context.Notifications);
-
-        // Android 8 and later show a notification only on a channel that was created.
-        public void Notify(int id, Notification notification)
-        {
-            if (!manager.Channels.Contains(notification.ChannelId)) return;
-            Cancel(id);
-            notification.Id = id;
-            manager.Shown.Add(notification);
-        }
-
-        public void Cancel(int id) => manager.Shown.RemoveAll(n => n.Id == id);
+        public static NotificationManager From(Context context) => context.Notifications;
     }
 }

@@ -1,18 +1,15 @@
-// A stand-in for an Android device: it installs the app from its manifest, launches its launcher
-// activity and plays the web page, one line of standard input a call to the bridge.
+// A stand-in for an Android device: it installs and starts the app, and plays its web page.
 using System;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
-using Android.App;
 using Android.Bluetooth;
 using Android.Provider;
 using Android.Views;
 using Android.Webkit;
 
 var manifest = XElement.Load(AppContext.BaseDirectory + "Properties/AndroidManifest.xml");
-var activity = (Activity)Activator.CreateInstance(Assembly.GetExecutingAssembly().GetTypes()
-    .Single(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true));
+var activity = new KeepPass.Android.MainActivity();
 activity.PackageName = (string)manifest.Attribute("package");
 activity.PackageManager.Install(activity.PackageName, null,
     (string)manifest.Attribute(XName.Get("versionName", "http://schemas.android.com/apk/res/android")));
@@ -28,7 +25,7 @@ for (string line; (line = Console.ReadLine()) != null;)
             activity.PackageManager.Install(app[0], app.ElementAtOrDefault(1));
             continue;
         case "android_id":
-            activity.ContentResolver.Secure[Settings.Secure.AndroidId] = argument;
+            activity.ContentResolver[Settings.Secure.AndroidId] = argument;
             continue;
         case "bluetooth":
             BluetoothAdapter.DefaultAdapter = new BluetoothAdapter { Name = argument };
@@ -42,7 +39,7 @@ for (string line; (line = Console.ReadLine()) != null;)
         Console.WriteLine("page: " + webView.Url);
     }
 
-    Console.WriteLine("> " + line);
+    Console.Write(line + " -> ");
     try
     {
         if (words[0] == "tap")
@@ -51,24 +48,25 @@ for (string line; (line = Console.ReadLine()) != null;)
         }
         else
         {
-            // The page calls the bridge as a WebView does: by name, the argument converted.
+            // As a WebView does: by name, with the argument converted.
             var method = bridge.GetType().GetMethods()
                 .Single(m => m.Name == words[0] && m.IsDefined(typeof(JavascriptInterfaceAttribute)));
             var type = method.GetParameters().FirstOrDefault()?.ParameterType;
             object[] arguments = type == null ? [] :
                 [type == typeof(bool) ? bool.Parse(argument) : type == typeof(string) ? argument : new Java.Lang.String(argument)];
-            var result = method.Invoke(bridge, arguments);
-            if (method.ReturnType != typeof(void)) Console.WriteLine(result);
+            Console.Write(method.Invoke(bridge, arguments));
         }
     }
     catch (Exception e)
     {
-        Console.WriteLine((e.InnerException ?? e).Message);
+        Console.Write((e.InnerException ?? e).Message);
     }
 
-    Console.WriteLine("screen capture: " + (activity.Window.Flags.HasFlag(WindowManagerFlags.Secure) ? "blocked" : "allowed"));
-    Console.WriteLine("started: " + string.Join("; ", activity.Started));
-    Console.WriteLine("notifications: " + string.Join("; ", activity.Notifications.Shown.Select(n =>
-        $"{n.Title} / {n.Text} [{string.Join(", ", n.Actions.Select(a => a.Title))}]")));
-    Console.WriteLine("clipboard: " + activity.Clipboard.PrimaryClip?.Text);
+    Console.WriteLine($"""
+
+        screen capture: {(activity.Window.Flags.HasFlag(WindowManagerFlags.Secure) ? "blocked" : "allowed")}
+        started: {string.Join("; ", activity.Started)}
+        notifications: {string.Join("; ", activity.Notifications.Shown.Select(n => $"{n.Title} / {n.Text} [{string.Join(", ", n.Actions.Select(a => a.Title))}]"))}
+        clipboard: {activity.Clipboard.PrimaryClip?.Text}
+        """);
 }

@@ -1,8 +1,6 @@
 namespace KeepPass.Android
 {
-    /// <summary>
-    /// Ids of the files in Resources/, as the Android build writes them.
-    /// </summary>
+    // Ids of the files in Resources/, as the Android build writes them.
     public partial class Resource
     {
         public partial class Drawable
