@@ -237,6 +237,7 @@ namespace Android.App
         public void Notify(int id, Notification notification)
         {
             if (!Channels.Contains(notification.ChannelId)) return;
+            Cancel(id);
             notification.Id = id;
             Shown.Add(notification);
         }
