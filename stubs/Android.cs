@@ -96,7 +96,7 @@ namespace Android.Provider
 
 namespace Android.Content.PM
 {
-    public enum PackageInfoFlags { MetaData }
+    public enum PackageInfoFlags { MetaData = 128 }
 
     public class ApplicationInfo
     {
